@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class StageSelectButtonCollider : MonoBehaviour {
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}
