@@ -444,7 +444,7 @@ public class PlayerScript : MonoBehaviour {
 		this.transform.position = spawnPosition;
 		ChangeSprite (animationStringDown [0]);
 
-		GameObject.Find ("GameManager").GetComponent<TimeManagement>().RestartTime();
+		GameObject.Find ("GUI").GetComponent<TimeManagement>().RestartTime();
 
 	}
 		
