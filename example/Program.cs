@@ -2,7 +2,6 @@
 // commands from standard input, one a line, and runs the frames they ask for.
 using System;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 
@@ -12,7 +11,6 @@ public static class Program
 
     public static void Main()
     {
-        Engine.PlayerPrefsFile = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt");
         Scenes.Register();
         Engine.LoadScene("Splash");
         string line;
