@@ -21,7 +21,7 @@ public class MonsterVehicle : MonsterEntity {
     public void SetMonster(int var, int direction) {
         this.monsterType = var;
         this.nextMeshX = Mathf.FloorToInt(
-            (this.transform.position.x + MeshManager.firstXMesh) / MeshManager.meshXLength);
+            (this.transform.position.x - MeshManager.firstXMesh) / MeshManager.meshXLength);
         this.nextMeshY = Mathf.FloorToInt(
             (MeshManager.firstYMesh - this.transform.position.y) / MeshManager.meshYLength);
         monsterBehaviour = GetComponent<MonsterBehaviour>();

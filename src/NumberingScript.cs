@@ -93,7 +93,7 @@ public class NumberingScript : MonoBehaviour
     public static IEnumerator CountDownAnimation(int var, string fileName, string parent, string objectName, int max_digit)
     {
         int result = var;
-        int xNum = max_digit;
+        int xNum = 1;
         float totalTime = 0;
         do
         {
@@ -113,7 +113,7 @@ public class NumberingScript : MonoBehaviour
             {
                 newObject = GameObject.Find(objectName + "" + (xNum - 1));
             }
-            xNum--;
+            xNum++;
             showOneDigit(newObject, oneDigit, fileName);
             float time = oneDigit * animationTime + 0.5f;
             totalTime += time;

@@ -109,7 +109,11 @@ public class SoundManager : MonoBehaviour {
             info.clip = Resources.Load(info.resourceName) as AudioClip;
         }
 
-        if (newSource == null)
+        if (delay > 0)
+        {
+            StartCoroutine(playWithDelay(info, delay));
+        }
+        else if (newSource == null)
         {
             seAudioSource.PlayOneShot(info.clip);
         }

@@ -67,4 +67,25 @@ public class RuleTests : Play
         behaviour.SetBehaviourByMonsterType(monster);
         Assert.Equal(expected, behaviour.GetNextState(block));
     }
+
+    [Fact]
+    public void SoundEffectWaitsOutItsDelay()
+    {
+        Stage(1);
+        SoundManager sound = SoundManager.GetInstance();
+        sound.playSE(sound.GetSoundFileName((int)SoundState.Heart), 1);
+        Assert.DoesNotContain("SE/hikari_4_SE_heart", output.ToString());
+        Wait(1.1f);
+        Assert.Contains("SE/hikari_4_SE_heart", output.ToString());
+    }
+
+    [Fact]
+    public void CountDownPutsTheLastDigitRightmostAsTheScoreDoes()
+    {
+        Stage(1);
+        SoundManager.GetInstance().StartCoroutine(NumberingScript.CountDownAnimation(12, "number", "ScoreObject", "number_", 2));
+        Wait(1);
+        Assert.Equal("Sprites/UI/Number/number_2", SpriteOf("number_0"));
+        Assert.Equal("Sprites/UI/Number/number_1", SpriteOf("number_1"));
+    }
 }
