@@ -214,7 +214,7 @@ public class MonsterVehicle : MonsterEntity {
             GameStateScript.state = GameState.Dying;//ゲーム状態を変更
             SoundManager soundManager = SoundManager.GetInstance();
             soundManager.stopBgm();
-            soundManager.playSE(soundManager.GetSoundFileName(1), 0f, null);
+            soundManager.playSE(soundManager.GetSoundFileName((int)SoundState.Die), 0f, null);
             other.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Item/grave");
             GameObject.Find("GameManager").GetComponent<GameStateScript>().deathReason = GameStateScript.DeathReason.ENEMY;
             GameObject.Find("GameManager").GetComponent<GameStateScript>().AfterGameProcess();

@@ -36,7 +36,7 @@ public class PauseManager : MonoBehaviour
 		if (GameStateScript.state == GameState.GamePlay) {
 
 			GameStateScript.state = GameState.Puase;
-			soundManager.playSE(soundManager.GetSoundFileName(11), 0.0f);
+			soundManager.playSE(soundManager.GetSoundFileName((int)SoundState.Select), 0.0f);
 
 			Time.timeScale = 0;
 			gameManager.GetComponent<GameStateScript>().SetBlackscreen (true);
@@ -46,7 +46,7 @@ public class PauseManager : MonoBehaviour
 
 			GameStateScript.state = GameState.GamePlay;
 
-			soundManager.playSE(soundManager.GetSoundFileName(11), 0.0f);
+			soundManager.playSE(soundManager.GetSoundFileName((int)SoundState.Select), 0.0f);
 
 			Time.timeScale = 1;
 			gameManager.GetComponent<GameStateScript>().SetBlackscreen (false);
@@ -63,7 +63,7 @@ public class PauseManager : MonoBehaviour
 			return;
 		}
 
-		soundManager.playSE(soundManager.GetSoundFileName(11), 0.0f);
+		soundManager.playSE(soundManager.GetSoundFileName((int)SoundState.Select), 0.0f);
 
 		GameStateScript.state = GameState.SceneTransisioning;
 		Scoring.SetHighScore ();
@@ -78,7 +78,7 @@ public class PauseManager : MonoBehaviour
 			return;
 		}
 		
-		soundManager.playSE(soundManager.GetSoundFileName(11), 0.0f);
+		soundManager.playSE(soundManager.GetSoundFileName((int)SoundState.Select), 0.0f);
 		
 		GameStateScript.state = GameState.SceneTransisioning;
 		Scoring.SetHighScore ();
@@ -96,14 +96,14 @@ public class PauseManager : MonoBehaviour
 			gam.LogEvent(eventAction, "Click", "コンティニュー画面", 1);
 		}
 
-		soundManager.playSE(soundManager.GetSoundFileName(11), 0.0f);
+		soundManager.playSE(soundManager.GetSoundFileName((int)SoundState.Select), 0.0f);
 
 		adstirMovieAd.GetComponent<PlayButton> ().Show ();
 	}
 	public void OnShowAdNo()
 	{
 
-		soundManager.playSE(soundManager.GetSoundFileName(11), 0.0f);
+		soundManager.playSE(soundManager.GetSoundFileName((int)SoundState.Select), 0.0f);
 
 		NendAdInterstitial.Instance.Show ();
 		askShowAdUI.GetComponent<Canvas>().enabled = false;
@@ -142,7 +142,7 @@ public class PauseManager : MonoBehaviour
 	}
 
 	public void OnReviewYes(){
-		soundManager.playSE(soundManager.GetSoundFileName(11), 0.0f);
+		soundManager.playSE(soundManager.GetSoundFileName((int)SoundState.Select), 0.0f);
 
 		Application.OpenURL(reviewURL);
 		reviewUI.GetComponent<Canvas>().enabled = false;
@@ -151,7 +151,7 @@ public class PauseManager : MonoBehaviour
 	}
 
 	public void OnReviewNo(){
-		soundManager.playSE(soundManager.GetSoundFileName(11), 0.0f);
+		soundManager.playSE(soundManager.GetSoundFileName((int)SoundState.Select), 0.0f);
 
 		reviewUI.GetComponent<Canvas> ().enabled = false;
 		gameManager.GetComponent<GameStateScript>().SetBlackscreen (false);

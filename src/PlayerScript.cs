@@ -315,9 +315,9 @@ public class PlayerScript : MonoBehaviour {
 
 	void FootSoundPlay(){
 		if(animationOrder[animationCursor] == 1){
-			soundManager.playSE(soundManager.GetSoundFileName(2), 0.0f);
+			soundManager.playSE(soundManager.GetSoundFileName((int)SoundState.FootLeft), 0.0f);
 		}else if(animationOrder[animationCursor] == 2){
-			soundManager.playSE(soundManager.GetSoundFileName(3), 0.0f);
+			soundManager.playSE(soundManager.GetSoundFileName((int)SoundState.FootRight), 0.0f);
 		}
 	}
 
@@ -332,7 +332,7 @@ public class PlayerScript : MonoBehaviour {
 
 		//かぎ拾う
 		if (other.tag == "key") {
-			soundManager.playSE(soundManager.GetSoundFileName(4), 0.0f);
+			soundManager.playSE(soundManager.GetSoundFileName((int)SoundState.GetKey), 0.0f);
 			Destroy (other.gameObject);
 
 			GameObject[] keys;
@@ -353,13 +353,13 @@ public class PlayerScript : MonoBehaviour {
 				GameStateScript.state = GameState.Clear;
 				GameObject.Find ("GameManager").GetComponent<GameStateScript> ().AfterGameProcess ();
 			} else {
-				soundManager.playSE(soundManager.GetSoundFileName(5), 0.0f);
+				soundManager.playSE(soundManager.GetSoundFileName((int)SoundState.GetTreasure), 0.0f);
 			}
 		} 
 
 		if (other.tag == "heart") {
 
-			soundManager.playSE(soundManager.GetSoundFileName(6), 0.0f);
+			soundManager.playSE(soundManager.GetSoundFileName((int)SoundState.Heart), 0.0f);
 
 			Destroy (other.gameObject);
 			Scoring.IncreaseLife();
@@ -367,7 +367,7 @@ public class PlayerScript : MonoBehaviour {
 
 		if (other.tag == "Wall") {
 
-			soundManager.playSE(soundManager.GetSoundFileName(7), 0.0f);
+			soundManager.playSE(soundManager.GetSoundFileName((int)SoundState.Wall), 0.0f);
 			
 		}
        

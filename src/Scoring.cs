@@ -79,7 +79,7 @@ public class Scoring : MonoBehaviour
         //宝取得音
         SoundManager soundManager = SoundManager.GetInstance();
             if(sePlay){
-                        soundManager.playSE(soundManager.GetSoundFileName(9));
+                        soundManager.playSE(soundManager.GetSoundFileName((int)SoundState.Score));
             }
 		NumberingScript.GetOneDigit (Scoring.score, "number", "ScoreObject", "number_");
 
