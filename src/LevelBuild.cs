@@ -73,12 +73,12 @@ public class LevelBuild : MonoBehaviour
         }
     }
     //mapにあるブロックの分だけブロック作る
-    void GetBlockType(int i, int j, int var)
+    void GetBlockType(int i, int j, int id)
     {
         GameObject clone = null;
         string objectName;
 
-        switch (var)
+        switch (id)
         {
             case 1:
                 clone = original;
@@ -163,14 +163,14 @@ public class LevelBuild : MonoBehaviour
 
         var ins = (GameObject)Instantiate(clone, new Vector3(MeshManager.firstXMesh + MeshManager.meshXLength * j, MeshManager.firstYMesh - MeshManager.meshYLength * i, 0), Quaternion.identity);
         ins.name = objectName;
-        SetObjectType(ins, var);
+        SetObjectType(ins, id);
     }
 
     //idの種類によってクローンのスクリプトを変更したいよ
-    void SetObjectType(GameObject clone, int var)
+    void SetObjectType(GameObject clone, int id)
     {
         MonsterVehicle monsterVehicleScript = clone.GetComponent<MonsterVehicle>();
-        switch (var)
+        switch (id)
         {
             case 1:  //ブロック
                 clone.transform.parent = GameObject.Find("Level").transform;
@@ -188,7 +188,7 @@ public class LevelBuild : MonoBehaviour
             case 6:  //ゴール
                 break;
             case 7:  //敵
-                monsterVehicleScript.SetMonster(var, 3);
+                monsterVehicleScript.SetMonster(id, 3);
                 monsterVehicleScript.SetMoveSpeed(2.5f);
                 monsterVehicleScript.animationOrder = new int[2] { 0, 1 };
                 monsterVehicleScript.animationSpriteLeft = new string[2] { "enemy1_7", "enemy1_8" };
@@ -197,7 +197,7 @@ public class LevelBuild : MonoBehaviour
                 monsterVehicleScript.animationSpriteDown = new string[2] { "enemy1_1", "enemy1_2" };
                 break;
             case 8:  //敵
-                clone.GetComponent<MonsterVehicle>().SetMonster(var, 3);
+                clone.GetComponent<MonsterVehicle>().SetMonster(id, 3);
                 monsterVehicleScript.SetMoveSpeed(1f);
                 monsterVehicleScript.animationOrder = new int[2] { 0, 1 };
                 monsterVehicleScript.animationSpriteLeft = new string[2] { "enemy1_7", "enemy1_8" };
@@ -206,7 +206,7 @@ public class LevelBuild : MonoBehaviour
                 monsterVehicleScript.animationSpriteDown = new string[2] { "enemy1_1", "enemy1_2" };
                 break;
             case 9:  //敵
-                clone.GetComponent<MonsterVehicle>().SetMonster(var, 3);
+                clone.GetComponent<MonsterVehicle>().SetMonster(id, 3);
                 monsterVehicleScript.SetMoveSpeed(0.5f);
                 monsterVehicleScript.animationOrder = new int[2] { 0, 1 };
                 monsterVehicleScript.animationSpriteLeft = new string[2] { "enemy1_7", "enemy1_8" };
@@ -215,7 +215,7 @@ public class LevelBuild : MonoBehaviour
                 monsterVehicleScript.animationSpriteDown = new string[2] { "enemy1_1", "enemy1_2" };
                 break;
             case 10:  //敵
-                clone.GetComponent<MonsterVehicle>().SetMonster(var, 1);
+                clone.GetComponent<MonsterVehicle>().SetMonster(id, 1);
                 clone.GetComponent<MonsterVehicle>().SetMoveSpeed(1.667f);
                 monsterVehicleScript.animationOrder = new int[4] { 0, 1, 0, 2 };
                 monsterVehicleScript.animationSpriteLeft = new string[3] { "enemy2_10", "enemy2_11", "enemy2_12" };
@@ -224,7 +224,7 @@ public class LevelBuild : MonoBehaviour
                 monsterVehicleScript.animationSpriteDown = new string[3] { "enemy2_1", "enemy2_2", "enemy2_3" };
                 break;
             case 11:  //敵
-                clone.GetComponent<MonsterVehicle>().SetMonster(var, 1);
+                clone.GetComponent<MonsterVehicle>().SetMonster(id, 1);
                 clone.GetComponent<MonsterVehicle>().SetMoveSpeed(0.667f);
                 monsterVehicleScript.animationOrder = new int[4] { 0, 1, 0, 2 };
                 monsterVehicleScript.animationSpriteLeft = new string[3] { "enemy2_10", "enemy2_11", "enemy2_12" };
@@ -233,7 +233,7 @@ public class LevelBuild : MonoBehaviour
                 monsterVehicleScript.animationSpriteDown = new string[3] { "enemy2_1", "enemy2_2", "enemy2_3" };
                 break;
             case 12:  //敵
-                clone.GetComponent<MonsterVehicle>().SetMonster(var, 1);
+                clone.GetComponent<MonsterVehicle>().SetMonster(id, 1);
                 clone.GetComponent<MonsterVehicle>().SetMoveSpeed(0.333f);
                 monsterVehicleScript.animationOrder = new int[4] { 0, 1, 0, 2 };
                 monsterVehicleScript.animationSpriteLeft = new string[3] { "enemy2_10", "enemy2_11", "enemy2_12" };
@@ -242,7 +242,7 @@ public class LevelBuild : MonoBehaviour
                 monsterVehicleScript.animationSpriteDown = new string[3] { "enemy2_1", "enemy2_2", "enemy2_3" };
                 break;
             case 13:  //敵
-                clone.GetComponent<MonsterVehicle>().SetMonster(var, 0);
+                clone.GetComponent<MonsterVehicle>().SetMonster(id, 0);
                 clone.GetComponent<MonsterVehicle>().SetMoveSpeed(1.25f);
                 monsterVehicleScript.animationOrder = new int[4] { 0, 1, 0, 2 };
                 monsterVehicleScript.animationSpriteLeft = new string[3] { "enemy3_10", "enemy3_11", "enemy3_12" };
@@ -251,7 +251,7 @@ public class LevelBuild : MonoBehaviour
                 monsterVehicleScript.animationSpriteDown = new string[3] { "enemy3_1", "enemy3_2", "enemy3_3" };
                 break;
             case 14:  //敵
-                clone.GetComponent<MonsterVehicle>().SetMonster(var, 0);
+                clone.GetComponent<MonsterVehicle>().SetMonster(id, 0);
                 clone.GetComponent<MonsterVehicle>().SetMoveSpeed(0.5f);
                 monsterVehicleScript.animationOrder = new int[4] { 0, 1, 0, 2 };
                 monsterVehicleScript.animationSpriteLeft = new string[3] { "enemy3_10", "enemy3_11", "enemy3_12" };
@@ -260,7 +260,7 @@ public class LevelBuild : MonoBehaviour
                 monsterVehicleScript.animationSpriteDown = new string[3] { "enemy3_1", "enemy3_2", "enemy3_3" };
                 break;
             case 15:  //敵
-                clone.GetComponent<MonsterVehicle>().SetMonster(var, 0);
+                clone.GetComponent<MonsterVehicle>().SetMonster(id, 0);
                 monsterVehicleScript.SetMoveSpeed(0.25f);
                 monsterVehicleScript.animationOrder = new int[4] { 0, 1, 0, 2 };
                 monsterVehicleScript.animationSpriteLeft = new string[3] { "enemy3_10", "enemy3_11", "enemy3_12" };
@@ -269,7 +269,7 @@ public class LevelBuild : MonoBehaviour
                 monsterVehicleScript.animationSpriteDown = new string[3] { "enemy3_1", "enemy3_2", "enemy3_3" };
                 break;
             case 16:  //敵
-                clone.GetComponent<MonsterVehicle>().SetMonster(var, 1);
+                clone.GetComponent<MonsterVehicle>().SetMonster(id, 1);
                 clone.GetComponent<MonsterVehicle>().SetMoveSpeed(1f);
                 monsterVehicleScript.animationOrder = new int[4] { 0, 1, 0, 2 };
                 monsterVehicleScript.animationSpriteLeft = new string[3] { "enemy4_10", "enemy4_11", "enemy4_12" };
@@ -278,7 +278,7 @@ public class LevelBuild : MonoBehaviour
                 monsterVehicleScript.animationSpriteDown = new string[3] { "enemy4_1", "enemy4_2", "enemy4_3" };
                 break;
             case 17:  //敵
-                clone.GetComponent<MonsterVehicle>().SetMonster(var, 1);
+                clone.GetComponent<MonsterVehicle>().SetMonster(id, 1);
                 clone.GetComponent<MonsterVehicle>().SetMoveSpeed(0.333f);
                 monsterVehicleScript.animationOrder = new int[4] { 0, 1, 0, 2 };
                 monsterVehicleScript.animationSpriteLeft = new string[3] { "enemy4_10", "enemy4_11", "enemy4_12" };
@@ -287,7 +287,7 @@ public class LevelBuild : MonoBehaviour
                 monsterVehicleScript.animationSpriteDown = new string[3] { "enemy4_1", "enemy4_2", "enemy4_3" };
                 break;
             case 18:  //敵
-                clone.GetComponent<MonsterVehicle>().SetMonster(var, 1);
+                clone.GetComponent<MonsterVehicle>().SetMonster(id, 1);
                 clone.GetComponent<MonsterVehicle>().SetMoveSpeed(0.2f);
                 monsterVehicleScript.animationOrder = new int[4] { 0, 1, 0, 2 };
                 monsterVehicleScript.animationSpriteLeft = new string[3] { "enemy4_10", "enemy4_11", "enemy4_12" };

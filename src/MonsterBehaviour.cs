@@ -30,21 +30,21 @@ public class MonsterBehaviour : MonoBehaviour
 
     }
 
-    public void SetBehaviourByMonsterType(int var)
+    public void SetBehaviourByMonsterType(int monsterType)
     {
-        if (var == 7 || var == 8 || var == 9)
+        if (monsterType == 7 || monsterType == 8 || monsterType == 9)
         {
             monsterBehaviour = BehaviourState.PatrolRight;
         }
-        else if (var == 10 || var == 11 || var == 12)
+        else if (monsterType == 10 || monsterType == 11 || monsterType == 12)
         {
             monsterBehaviour = BehaviourState.PatrolLeft;
         }
-        else if (var == 13 || var == 14 || var == 15)
+        else if (monsterType == 13 || monsterType == 14 || monsterType == 15)
         {
             monsterBehaviour = BehaviourState.PatrolHorizontal;
         }
-        else if (var == 16 || var == 17 || var == 18)
+        else if (monsterType == 16 || monsterType == 17 || monsterType == 18)
         {
             monsterBehaviour = BehaviourState.PatrolVertical;
         }

@@ -18,14 +18,14 @@ public class MonsterVehicle : MonsterEntity {
     void Update() {
     }
 
-    public void SetMonster(int var, int direction) {
-        this.monsterType = var;
+    public void SetMonster(int monsterType, int direction) {
+        this.monsterType = monsterType;
         this.nextMeshX = Mathf.FloorToInt(
             (this.transform.position.x - MeshManager.firstXMesh) / MeshManager.meshXLength);
         this.nextMeshY = Mathf.FloorToInt(
             (MeshManager.firstYMesh - this.transform.position.y) / MeshManager.meshYLength);
         monsterBehaviour = GetComponent<MonsterBehaviour>();
-        monsterBehaviour.SetBehaviourByMonsterType(var);
+        monsterBehaviour.SetBehaviourByMonsterType(monsterType);
         SetDirection(direction);
         StartSpriteAnimation();
     }
@@ -204,8 +204,8 @@ public class MonsterVehicle : MonsterEntity {
         StartSpriteAnimation();
     }
 
-    public void SetMoveSpeed(float var) {
-        moveSpeed = var;
+    public void SetMoveSpeed(float speed) {
+        moveSpeed = speed;
     }
 
     void OnTriggerStay2D(Collider2D other) {

@@ -10,13 +10,13 @@ public class NumberingScript : MonoBehaviour
     /// <summary>
     /// 数字を１けたずつ画像で表示する。print関数
     /// </summary>
-    /// <param name="var">数字</param>
+    /// <param name="number">数字</param>
     /// <param name="fileName">スプライトの名前</param>
     /// <param name="parent">親の名前</param>
     /// <param name="objectName">画面に表示するオブジェクトの名前</param>
-    public static void GetOneDigit(int var,string fileName, string parent, string objectName)
+    public static void GetOneDigit(int number,string fileName, string parent, string objectName)
     {
-        int result = var;
+        int result = number;
         int xNum = 1;
         float totalTime = 0;
         do
@@ -85,14 +85,14 @@ public class NumberingScript : MonoBehaviour
     /// 画面の上に数字の画像を表示する。判定を実行したスプライトをnewObject引数で取る。
     /// </summary>
     /// <param name="num">スプライトの名前</param>
-    private static void showOneDigit(GameObject newObject, int var, string num)
+    private static void showOneDigit(GameObject newObject, int digit, string num)
     {
-        newObject.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/UI/Number/" + num + "_" + var);
+        newObject.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/UI/Number/" + num + "_" + digit);
     }
 
-    public static IEnumerator CountDownAnimation(int var, string fileName, string parent, string objectName, int max_digit)
+    public static IEnumerator CountDownAnimation(int number, string fileName, string parent, string objectName, int max_digit)
     {
-        int result = var;
+        int result = number;
         int xNum = 1;
         float totalTime = 0;
         do
@@ -121,9 +121,9 @@ public class NumberingScript : MonoBehaviour
             result /= 10;
         } while (result > 0);
     }
-    private static IEnumerator countDownOneDigitAnimation(GameObject newObject, int var, string num)
+    private static IEnumerator countDownOneDigitAnimation(GameObject newObject, int digit, string num)
     {
-        for (int i = var; i >= 0; i--)
+        for (int i = digit; i >= 0; i--)
         {
             yield return new WaitForSeconds(animationTime);
             newObject.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/UI/Number/" + num + "_" + i);

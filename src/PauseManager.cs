@@ -158,11 +158,11 @@ public class PauseManager : MonoBehaviour
 		Time.timeScale = 1;
 	}
 
-	IEnumerator SceneTrans (string var)
+	IEnumerator SceneTrans (string scene)
 	{
 		for (int i = 0; i < Application.targetFrameRate/2; i++){
 			yield return null;
 		}
-		gameManager.GetComponent<GameStateScript> ().SendMessage ("NextScene", var);
+		gameManager.GetComponent<GameStateScript> ().SendMessage ("NextScene", scene);
 	}
 }

@@ -388,7 +388,7 @@ public class PlayerScript : MonoBehaviour {
 
 	}
 
-	IEnumerator SetPlayerDirection(Vector2 var){
+	IEnumerator SetPlayerDirection(Vector2 distance){
 
 		float moveX = 0.0f;
 		float moveY = 0.0f;
@@ -403,26 +403,26 @@ public class PlayerScript : MonoBehaviour {
 		
 
 		//向きを決める
-		if (var [0] > MeshManager.meshXLength/2) {
+		if (distance [0] > MeshManager.meshXLength/2) {
 			moveX = 0.1f;
 			direction = 1;
-			targetXY = var[0];
+			targetXY = distance[0];
 			directionSprite = animationStringRight;
 
-		} else if (var [0] < -MeshManager.meshXLength/2) {
+		} else if (distance [0] < -MeshManager.meshXLength/2) {
 			moveX = -0.1f;
 			direction = -1;
-			targetXY = var[0] * -1;
+			targetXY = distance[0] * -1;
 			directionSprite = animationStringLeft;
-		} else if (var [1] > MeshManager.meshYLength/2) { 
+		} else if (distance [1] > MeshManager.meshYLength/2) { 
 			moveY = 0.1f;
 			direction = 1;
-			targetXY = var[1];
+			targetXY = distance[1];
 			directionSprite = animationStringUp;
-		} else if (var [1] < -MeshManager.meshYLength/2) {
+		} else if (distance [1] < -MeshManager.meshYLength/2) {
 			moveY = -0.1f;
 			direction = -1;
-			targetXY = var[1] * -1;
+			targetXY = distance[1] * -1;
 			directionSprite = animationStringDown;
 		} 
 

@@ -149,8 +149,8 @@ public class PlayerScriptFirstScene : MonoBehaviour
 
     float FIRSTSCENE_MOVESPEED = 0.3f;
 
-    public void SetMoveSpeed(float var){
-        move = var;
+    public void SetMoveSpeed(float speed){
+        move = speed;
     }
 
     // Update is called once per frame
@@ -216,7 +216,7 @@ public class PlayerScriptFirstScene : MonoBehaviour
 
     }
 
-    private IEnumerator SetPlayerDirection(Vector2 var) {
+    private IEnumerator SetPlayerDirection(Vector2 distance) {
         float moveX = 0.0f;
         float moveY = 0.0f;
         int direction = 0;//1だったら正方向。ー1だったら負方向
@@ -226,31 +226,31 @@ public class PlayerScriptFirstScene : MonoBehaviour
         string[] directionSprite = null;
 
         // 向いている方向によって画像を変える
-        if (var[0] > MeshManager.meshXLength / 2)
+        if (distance[0] > MeshManager.meshXLength / 2)
         {
             moveX = 0.1f;
             direction = 1;
-            targetXY = var[0];
+            targetXY = distance[0];
             directionSprite = animationStringRight;
         }
-        else if (var[0] < -MeshManager.meshXLength / 2)
+        else if (distance[0] < -MeshManager.meshXLength / 2)
         {
             moveX = -0.1f;
             direction = -1;
-            targetXY = var[0] * -1;
+            targetXY = distance[0] * -1;
             directionSprite = animationStringLeft;
         }
-        else if (var[1] > MeshManager.meshYLength / 2) {
+        else if (distance[1] > MeshManager.meshYLength / 2) {
             moveY = 0.1f;
             direction = 1;
-            targetXY = var[1];
+            targetXY = distance[1];
             directionSprite = animationStringUp;
         }
-        else if (var[1] < -MeshManager.meshYLength / 2)
+        else if (distance[1] < -MeshManager.meshYLength / 2)
         {
             moveY = -0.1f;
             direction = -1;
-            targetXY = var[1] * -1;
+            targetXY = distance[1] * -1;
             directionSprite = animationStringDown;
         }
 

@@ -90,9 +90,9 @@ public class SaveDataManager {
 	}
 
 	//Treasureの状態を返す関数
-	public int GetData(int var){
+	public int GetData(int level){
 
-		return clearLevel[var];
+		return clearLevel[level];
 	}
 
 	public int GetHighScores(int level) {
@@ -106,18 +106,18 @@ public class SaveDataManager {
 		}
 	}
 
-	public void SetData(int level, int var){
+	public void SetData(int level, int state){
 		if (!clearLevel.ContainsKey(level)) {
-			clearLevel.Add (level, var);
+			clearLevel.Add (level, state);
 		} else {
-			clearLevel [level] = var;
+			clearLevel [level] = state;
 		}
 		SaveData ();
 	}
 
-	public void SaveHighScores(int var, int level) {
+	public void SaveHighScores(int score, int level) {
 		string line = "";
-		line += var;
+		line += score;
 		PlayerPrefs.SetString (filehighscores+level, line);
 	}
 }

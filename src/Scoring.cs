@@ -70,12 +70,12 @@ public class Scoring : MonoBehaviour
     /// <summary>
     /// Increases the score.
     /// </summary>
-    /// <param name='var'>
-    /// Var.
+    /// <param name='points'>
+    /// Points.
     /// </param>
-    public static void IncreaseScore(int var,bool sePlay)
+    public static void IncreaseScore(int points,bool sePlay)
     {
-        Scoring.score += var;
+        Scoring.score += points;
         //宝取得音
         SoundManager soundManager = SoundManager.GetInstance();
             if(sePlay){

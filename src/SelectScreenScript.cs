@@ -282,15 +282,15 @@ public class SelectScreenScript : MonoBehaviour {
 	}
 
 	//ステージが選択できる状態か
-	private bool GetStageState(int var){
+	private bool GetStageState(int stage){
 
 		//一番最初のステージは常に解放する
-		if (var == 1) {
+		if (stage == 1) {
 			return true;
 		}
 
 		//クリアしていたら解放する
-		if (GetStageClear (var - 1)) {
+		if (GetStageClear (stage - 1)) {
 			return true;
 		}
 
@@ -299,8 +299,8 @@ public class SelectScreenScript : MonoBehaviour {
 	}
 
 	//ステージをクリアしているか
-	private bool GetStageClear(int var){
-		if (saveDataManager.GetData (var) == 1) {
+	private bool GetStageClear(int stage){
+		if (saveDataManager.GetData (stage) == 1) {
 			return true;
 		}
 
@@ -309,8 +309,8 @@ public class SelectScreenScript : MonoBehaviour {
 
 
 	//カーソルの行数変更
-	private void ChangeLine(int var) {
-		int temp = cursor + var;
+	private void ChangeLine(int nextCursor) {
+		int temp = cursor + nextCursor;
 		if (temp < 0) {
 			if (page - 1 > 0){
 				if (GetStageState(cursor + 5 + 1 + ((page - 2) * STAGEperPAGE))){
@@ -328,7 +328,7 @@ public class SelectScreenScript : MonoBehaviour {
 				}
 			}
 		} else {
-			ChangeStage(var);
+			ChangeStage(nextCursor);
 		}
 	}
 
@@ -391,8 +391,8 @@ public class SelectScreenScript : MonoBehaviour {
 	}
 
 	//指定したステージのSelect、宝箱、ステージ番号の表示を消す
-	private void ClearStageNumber(int var){
-		GameObject so = GameObject.Find ("stage_" + var);
+	private void ClearStageNumber(int slot){
+		GameObject so = GameObject.Find ("stage_" + slot);
 
 		if(so != null){
 			Destroy (so);

@@ -202,12 +202,12 @@ public class SoundManager : MonoBehaviour {
 
 	//=================それぞれファイルネームを読み込む=========
 
-	public string GetSoundFileName(int var){
-		 return soundFileName [var];
+	public string GetSoundFileName(int index){
+		 return soundFileName [index];
 	}
 	
-	public string GetBgmFileName(int var){
-		return bgmFileName [var];
+	public string GetBgmFileName(int index){
+		return bgmFileName [index];
     }
 
 
@@ -255,9 +255,9 @@ public class SoundManager : MonoBehaviour {
     }
 
     //================================SE=
-    string[] GetSoundFile(int var){
+    string[] GetSoundFile(int scene){
 		string[] t=null;
-		switch(var){
+		switch(scene){
 		case 0:
 			fileTotal=1;
 			t=new string[]{"hikari_4_SE_start"};
@@ -280,9 +280,9 @@ public class SoundManager : MonoBehaviour {
 	}
 
 	//================================BGM=
-	string[] GetBgmFile(int var){
+	string[] GetBgmFile(int scene){
 		string[] t=null;
-		switch(var){
+		switch(scene){
 		case 0:
 			filebgmtotal=1;
 			t =new string[]{"hikari_4_BGM_title"};

@@ -93,14 +93,14 @@ public class TimeManagement : MonoBehaviour {
 		CancelInvoke("StartTimer");
 	}
 
-	private int GetMinute(int var) {
-		int num_minute = var / 60;
+	private int GetMinute(int time) {
+		int num_minute = time / 60;
 		
 		return num_minute;
 	}
 	
-	private int GetSeconds(int minute, int var) {
-		int num_seconds = var - (minute * 60);
+	private int GetSeconds(int minute, int time) {
+		int num_seconds = time - (minute * 60);
 		
 		return num_seconds;
 	}
