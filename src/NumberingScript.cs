@@ -84,10 +84,10 @@ public class NumberingScript : MonoBehaviour
     /// <summary>
     /// 画面の上に数字の画像を表示する。判定を実行したスプライトをnewObject引数で取る。
     /// </summary>
-    /// <param name="num">スプライトの名前</param>
-    private static void showOneDigit(GameObject newObject, int digit, string num)
+    /// <param name="fileName">スプライトの名前</param>
+    private static void showOneDigit(GameObject newObject, int digit, string fileName)
     {
-        newObject.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/UI/Number/" + num + "_" + digit);
+        newObject.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/UI/Number/" + fileName + "_" + digit);
     }
 
     public static IEnumerator CountDownAnimation(int number, string fileName, string parent, string objectName, int max_digit)
@@ -121,12 +121,12 @@ public class NumberingScript : MonoBehaviour
             result /= 10;
         } while (result > 0);
     }
-    private static IEnumerator countDownOneDigitAnimation(GameObject newObject, int digit, string num)
+    private static IEnumerator countDownOneDigitAnimation(GameObject newObject, int digit, string fileName)
     {
         for (int i = digit; i >= 0; i--)
         {
             yield return new WaitForSeconds(animationTime);
-            newObject.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/UI/Number/" + num + "_" + i);
+            newObject.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/UI/Number/" + fileName + "_" + i);
         }
     }
 }

@@ -348,11 +348,11 @@ public class PlayerScriptFirstScene : MonoBehaviour
 
     void CheckDirection() {
 
-        float var1 = Input.GetAxis("Mouse X");
+        float x = Input.GetAxis("Mouse X");
 
         // バーチャルスティックの値を取得
-        float var2 = Input.GetAxis("Mouse Y");
-        if (Mathf.Abs(var1) < tap_deray && Mathf.Abs(var2) < tap_deray){
+        float y = Input.GetAxis("Mouse Y");
+        if (Mathf.Abs(x) < tap_deray && Mathf.Abs(y) < tap_deray){
             if (CheckLastFrameMove())
             {
                 return;
@@ -360,7 +360,7 @@ public class PlayerScriptFirstScene : MonoBehaviour
         }
 
         // アークタンジェントを使用して、ベクトルの角度を算出する
-        float angle = Mathf.Atan2(var2, var1);
+        float angle = Mathf.Atan2(y, x);
 
         // 角度から進行方向を取得
         if (- 45 * Mathf.Deg2Rad >= angle && angle >= - 135 * Mathf.Deg2Rad)

@@ -220,12 +220,12 @@ public class SelectScreenScript : MonoBehaviour {
     }
 
 	//ページを変更するメソッド
-	private void ShowPage(int nextstage) {
-		int barstage = page + nextstage;
+	private void ShowPage(int nextPage) {
+		int newPage = page + nextPage;
 
-		if (barstage <= MAX_PAGE && barstage > 0) {
+		if (newPage <= MAX_PAGE && newPage > 0) {
 			//ページの変更
-			page = barstage;
+			page = newPage;
 
 			//ページ左のボタンすれすれならボタンを見えなくする
 			if (page == 1) {
