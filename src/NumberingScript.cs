@@ -18,7 +18,6 @@ public class NumberingScript : MonoBehaviour
     {
         int result = number;
         int xNum = 1;
-        float totalTime = 0;
         do
         {
             int oneDigit = result % 10;
@@ -40,8 +39,6 @@ public class NumberingScript : MonoBehaviour
             }
             xNum++;
             showOneDigit(newObject, oneDigit, fileName);
-            float time = oneDigit * animationTime + 0.5f;
-            totalTime += time;
             result /= 10;
         } while (result > 0);
     }
@@ -94,7 +91,6 @@ public class NumberingScript : MonoBehaviour
     {
         int result = number;
         int xNum = 1;
-        float totalTime = 0;
         do
         {
             int oneDigit = result % 10;
@@ -116,7 +112,6 @@ public class NumberingScript : MonoBehaviour
             xNum++;
             showOneDigit(newObject, oneDigit, fileName);
             float time = oneDigit * animationTime + 0.5f;
-            totalTime += time;
             yield return new WaitForSeconds(time);
             result /= 10;
         } while (result > 0);

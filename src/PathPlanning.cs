@@ -13,8 +13,6 @@ public class PathPlanning : MonoBehaviour {
 	}
 
 	private static int GetPath(Vector2 source, Vector2 target) {
-		int sourceX = (int)(target.x - source.x);
-		int sourceY = (int)(target.y - source.y);
 		return 0;
 	}
 

@@ -376,7 +376,6 @@ public class PlayerScript : MonoBehaviour {
 
 	public void GoToStair(){
 		GameObject stair = GameObject.Find ("stair");
-		GameObject treasure = GameObject.Find ("Treasure");
 
 		float delX = stair.transform.position.x - this.transform.position.x;
 		float delY = stair.transform.position.y - this.transform.position.y;
@@ -392,11 +391,8 @@ public class PlayerScript : MonoBehaviour {
 
 		float moveX = 0.0f;
 		float moveY = 0.0f;
-		int direction = 0;//方向を-1か、1で表す。
 
 		float targetXY = 0.0f;
-
-		GameObject stairObject = GameObject.Find ("stair");
 
 		string[] directionSprite = null;
 
@@ -405,23 +401,19 @@ public class PlayerScript : MonoBehaviour {
 		//向きを決める
 		if (distance [0] > MeshManager.meshXLength/2) {
 			moveX = 0.1f;
-			direction = 1;
 			targetXY = distance[0];
 			directionSprite = animationStringRight;
 
 		} else if (distance [0] < -MeshManager.meshXLength/2) {
 			moveX = -0.1f;
-			direction = -1;
 			targetXY = distance[0] * -1;
 			directionSprite = animationStringLeft;
 		} else if (distance [1] > MeshManager.meshYLength/2) { 
 			moveY = 0.1f;
-			direction = 1;
 			targetXY = distance[1];
 			directionSprite = animationStringUp;
 		} else if (distance [1] < -MeshManager.meshYLength/2) {
 			moveY = -0.1f;
-			direction = -1;
 			targetXY = distance[1] * -1;
 			directionSprite = animationStringDown;
 		} 

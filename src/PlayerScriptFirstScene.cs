@@ -219,9 +219,7 @@ public class PlayerScriptFirstScene : MonoBehaviour
     private IEnumerator SetPlayerDirection(Vector2 distance) {
         float moveX = 0.0f;
         float moveY = 0.0f;
-        int direction = 0;//1だったら正方向。ー1だったら負方向
         float targetXY = 0f;
-        GameObject stairObject = GameObject.Find("stair");
 
         string[] directionSprite = null;
 
@@ -229,27 +227,23 @@ public class PlayerScriptFirstScene : MonoBehaviour
         if (distance[0] > MeshManager.meshXLength / 2)
         {
             moveX = 0.1f;
-            direction = 1;
             targetXY = distance[0];
             directionSprite = animationStringRight;
         }
         else if (distance[0] < -MeshManager.meshXLength / 2)
         {
             moveX = -0.1f;
-            direction = -1;
             targetXY = distance[0] * -1;
             directionSprite = animationStringLeft;
         }
         else if (distance[1] > MeshManager.meshYLength / 2) {
             moveY = 0.1f;
-            direction = 1;
             targetXY = distance[1];
             directionSprite = animationStringUp;
         }
         else if (distance[1] < -MeshManager.meshYLength / 2)
         {
             moveY = -0.1f;
-            direction = -1;
             targetXY = distance[1] * -1;
             directionSprite = animationStringDown;
         }

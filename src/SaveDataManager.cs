@@ -97,9 +97,7 @@ public class SaveDataManager {
 
 	public int GetHighScores(int level) {
 		if (PlayerPrefs.HasKey(filehighscores + level) ){
-			string temp = PlayerPrefs.GetString (filehighscores+level);
-			int beforeHighScores = int.Parse(temp);
-			return beforeHighScores;
+			return int.Parse(PlayerPrefs.GetString (filehighscores+level));
 		} else {
 			PlayerPrefs.SetString(filehighscores+level, "0");
 			return 0;
@@ -116,8 +114,6 @@ public class SaveDataManager {
 	}
 
 	public void SaveHighScores(int score, int level) {
-		string line = "";
-		line += score;
-		PlayerPrefs.SetString (filehighscores+level, line);
+		PlayerPrefs.SetString (filehighscores+level, score.ToString());
 	}
 }

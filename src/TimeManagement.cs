@@ -94,15 +94,11 @@ public class TimeManagement : MonoBehaviour {
 	}
 
 	private int GetMinute(int time) {
-		int num_minute = time / 60;
-		
-		return num_minute;
+		return time / 60;
 	}
 	
 	private int GetSeconds(int minute, int time) {
-		int num_seconds = time - (minute * 60);
-		
-		return num_seconds;
+		return time - (minute * 60);
 	}
 
 	private void DecreaseTime() {
