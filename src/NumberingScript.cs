@@ -23,19 +23,19 @@ public class NumberingScript : MonoBehaviour
             int oneDigit = result % 10;
             GameObject newObject;
             //新しいオブジェクト作る
-            if (GameObject.Find(objectName + "" + (xNum - 1)) == null)
+            if (GameObject.Find(objectName + (xNum - 1)) == null)
             {
                 newObject = new GameObject();
                 newObject.AddComponent<SpriteRenderer>();
                 newObject.transform.parent = GameObject.Find(parent).transform;
-                newObject.name = objectName + "" + (xNum - 1);
+                newObject.name = objectName + (xNum - 1);
                 newObject.GetComponent<SpriteRenderer>().sortingOrder = 11;
                 newObject.transform.localPosition = new Vector3(scoreFirstX - (xNum - 1) * 0.5f, 0, 0);
                 newObject.transform.localScale = Vector3.one;
             }
             else
             {
-                newObject = GameObject.Find(objectName + "" + (xNum - 1));
+                newObject = GameObject.Find(objectName + (xNum - 1));
             }
             xNum++;
             showOneDigit(newObject, oneDigit, fileName);
@@ -96,18 +96,18 @@ public class NumberingScript : MonoBehaviour
             int oneDigit = result % 10;
             GameObject newObject;
             //新しいオブジェクト作る
-            if (GameObject.Find(objectName + "" + (xNum - 1)) == null)
+            if (GameObject.Find(objectName + (xNum - 1)) == null)
             {
                 newObject = new GameObject();
                 newObject.AddComponent<SpriteRenderer>();
                 newObject.transform.parent = GameObject.Find(parent).transform;
-                newObject.name = objectName + "" + (xNum - 1);
+                newObject.name = objectName + (xNum - 1);
                 newObject.GetComponent<SpriteRenderer>().sortingOrder = 9;
                 newObject.transform.localPosition = new Vector3(scoreFirstX - (xNum - 1) * 0.5f, 0, 0);
             }
             else
             {
-                newObject = GameObject.Find(objectName + "" + (xNum - 1));
+                newObject = GameObject.Find(objectName + (xNum - 1));
             }
             xNum++;
             showOneDigit(newObject, oneDigit, fileName);

@@ -255,7 +255,7 @@ public class SelectScreenScript : MonoBehaviour {
 
 				stageFlag[i] = GetStageState (i + 1 + ((page - 1) * STAGEperPAGE));
 
-				GameObject st = GameObject.Find (treasureName + string.Empty + i);
+				GameObject st = GameObject.Find (treasureName + i);
 				//ステージセレクトのみのための３箇所(Lock画像、Select画像、宝の画像)
 				if (stageFlag [i]) {
 					st.transform.localPosition = new Vector3 (0, -0.15f, 0);
@@ -334,7 +334,7 @@ public class SelectScreenScript : MonoBehaviour {
 
 	//カーソルのオブジェクトにステージ番号の表示オブジェクトをセット
 	private void SetNumberStage(int slot) {
-        string slotName = stageName + string.Empty + slot;
+        string slotName = stageName + slot;
         string numberstage = "stage_" + slot;
 
         GameObject selectableStage = GameObject.Find(slotName);
@@ -366,7 +366,7 @@ public class SelectScreenScript : MonoBehaviour {
 	//アニメーションスタート
 	private void SetSelected() {
         //そのスロットのオブジェクトを点滅させる
-        GameObject.Find (stageName + string.Empty + cursor).GetComponent<SpriteRenderer> ().sprite = Resources.Load<Sprite> ("Sprites/UI/StageSelect/select_frame1");
+        GameObject.Find (stageName + cursor).GetComponent<SpriteRenderer> ().sprite = Resources.Load<Sprite> ("Sprites/UI/StageSelect/select_frame1");
 		//点滅のメソッド
 		CancelInvoke("AnimationStart");
 		//0秒後から0.5秒間隔で繰り返し
@@ -376,10 +376,10 @@ public class SelectScreenScript : MonoBehaviour {
 	//アニメーション
 	private void AnimationStart(){
 		if (animationState == 0) {
-			GameObject.Find (stageName + string.Empty + cursor).GetComponent<SpriteRenderer> ().sprite = Resources.Load<Sprite> ("Sprites/UI/StageSelect/select_frame1");
+			GameObject.Find (stageName + cursor).GetComponent<SpriteRenderer> ().sprite = Resources.Load<Sprite> ("Sprites/UI/StageSelect/select_frame1");
 			animationState = 1;
 		} else {
-			GameObject.Find (stageName + string.Empty + cursor).GetComponent<SpriteRenderer> ().sprite = Resources.Load<Sprite> ("Sprites/UI/StageSelect/select_frame2");
+			GameObject.Find (stageName + cursor).GetComponent<SpriteRenderer> ().sprite = Resources.Load<Sprite> ("Sprites/UI/StageSelect/select_frame2");
 			animationState = 0;
 		}
 	}
@@ -387,7 +387,7 @@ public class SelectScreenScript : MonoBehaviour {
 	//アニメーションストップ
 	private void AnimationStop(){
 		CancelInvoke ("AnimationStart");
-		GameObject.Find (stageName + string.Empty + cursor).GetComponent<SpriteRenderer> ().sprite = null;
+		GameObject.Find (stageName + cursor).GetComponent<SpriteRenderer> ().sprite = null;
 	}
 
 	//指定したステージのSelect、宝箱、ステージ番号の表示を消す
