@@ -21,7 +21,7 @@ public class PlayButton : MonoBehaviour
 		AdstirVideoReward.SetMediaUserID("Please Set Unique User Identifier");
 
 		// 動画リワードを初期化する。
-		AdstirVideoReward.Init(media, new int[] {1});
+		AdstirVideoReward.Init(media, new int[] {spot});
 
 		    // 各ハンドラを設定する。
 		AdstirVideoReward.OnLoad = OnLoad;
@@ -39,7 +39,7 @@ public class PlayButton : MonoBehaviour
 		
 		// 動画広告を読み込む。
 		if(!loaded) {
-			AdstirVideoReward.Load(1);
+			AdstirVideoReward.Load(spot);
 			gameObject.SetActive(false);
 		}
 	}
@@ -54,7 +54,7 @@ public class PlayButton : MonoBehaviour
 				string eventAction = "コンティニュー画面動画_Level_" + Scoring.level;
 				gam.LogEvent(eventAction, "Show", "コンティニュー画面", 1);
 			}
-			AdstirVideoReward.Show(1);
+			AdstirVideoReward.Show(spot);
 		} 
 		else {
 			pauseManager.GetComponent<PauseManager> ().OnReward ();
