@@ -6,7 +6,7 @@ public class LevelBuild : MonoBehaviour
     public static int[][] levelMap;
     public static int[][] mapLocation;
 
-    private GameObject original;
+    private GameObject brick;
     private GameObject key;
     private GameObject treasure;
     private GameObject hero;
@@ -19,7 +19,7 @@ public class LevelBuild : MonoBehaviour
     void Start()
     {
         //ブロックのモデルをゲット
-        original = Resources.Load<GameObject>("Prefabs/brick");
+        brick = Resources.Load<GameObject>("Prefabs/brick");
         key = Resources.Load<GameObject>("Prefabs/key");
         treasure = Resources.Load<GameObject>("Prefabs/treasure");
         hero = Resources.Load<GameObject>("Prefabs/Hero");
@@ -81,11 +81,11 @@ public class LevelBuild : MonoBehaviour
         switch (id)
         {
             case 1:
-                clone = original;
+                clone = brick;
                 objectName = "Wall";
                 break;
             case 2:   //太字
-                clone = original;
+                clone = brick;
                 objectName = "Wall";
                 break;
             case 4:   //宝箱
